@@ -334,7 +334,7 @@ namespace BichikuKanri
                     com.ExecuteNonQuery();
                 }
 
-                MessageBox.Show("品名：" + TblZaiko.Hinmei + "が\n削除されました。");
+                MessageBox.Show("単位：" + TblTani.Tani + "が\n削除されました。");
 
                 return dt;
             }

@@ -19,7 +19,7 @@ namespace BichikuKanri
         /// Relative names resolve against the process's current directory.
         /// </summary>
         string dbPathZ = "Data Source=zaiko.db";
-        string dbPathT = "Data Source=Tani.db";
+        string dbPathT = "Data Source=tani.db";
         /// <summary>
         /// One instance of each page is kept, so navigating back returns to the same page with its
         /// field values intact.

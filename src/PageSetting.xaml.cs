@@ -68,9 +68,7 @@ namespace BichikuKanri
 
                 // 列サイズの設定
                 DG2.Columns[0].Width = 25;// ID
-                // Here the unit column is 50 wide, but on load it is 80, so it narrows after each
-                // add or delete.
-                DG2.Columns[1].Width = 50;// 単位
+                DG2.Columns[1].Width = 80;// 単位
                 DG2.Columns[0].Header = "ID";
                 DG2.Columns[1].Header = "単位";
             }
