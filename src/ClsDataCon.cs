@@ -1,8 +1,6 @@
 using Microsoft.Data.Sqlite;
 using System;
 using System.Data;
-using System.Runtime.Intrinsics.X86;
-using System.Security.Cryptography;
 using System.Windows;
 
 namespace BichikuKanri
