@@ -32,7 +32,6 @@ namespace BichikuKanri
 
             // The tables must exist before PageMain loads and queries them.
             InitializeDataBase();
-            ClsDataCon con = new ClsDataCon();
             MainFrame.Navigate(pg);
         }
 
