@@ -27,7 +27,7 @@ namespace BichikuKanri
         /// </summary>
         private void DG1_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            DataRowView? row = DG1.SelectedItem as DataRowView;
+            DataRowView row = DG1.SelectedItem as DataRowView;
 
             if (row != null)
             {
