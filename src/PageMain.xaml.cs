@@ -145,7 +145,7 @@ namespace BichikuKanri
         /// The ID comes from LblID, which only SelectionChanged fills, so a grid row must be
         /// selected.
         /// </summary>
-        private void BtnEdit1_Click(object sender, RoutedEventArgs e)
+        private void BtnEdit_Click(object sender, RoutedEventArgs e)
         {
             ClsDataCon con = new ClsDataCon();
             var idText = LblID.Content?.ToString();
